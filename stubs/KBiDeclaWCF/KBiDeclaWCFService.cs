@@ -20,7 +20,7 @@ namespace KBiDeclaWCF {
 
         public static System.ServiceModel.ServiceHost Open(int port) {
             System.ServiceModel.ServiceHost host = new System.ServiceModel.ServiceHost(typeof(KBiDeclaWCFService));
-            System.ServiceModel.NetTcpBinding binding = new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None);
+            System.ServiceModel.NetTcpBinding binding = new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.Transport);
             System.ServiceModel.Description.ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(KBiDeclaBD.ServiceReference.IKBiDeclaWCF), binding, "net.tcp://localhost:" + port + "/KBiDeclaWCF");
             KactusDiscovery.KnownTypesOperationBehavior.Apply(endpoint.Contract);
             host.Open();

@@ -194,11 +194,11 @@ namespace KBiDeclaBD.Tests {
         }
 
         [Fact]
-        public void WithTheServerGoneProgramLoginGivesZeroAndDisposeDoesNotThrow() {
+        public void WithTheServerGoneProgramLoginGivesOneAndDisposeDoesNotThrow() {
             this.host.Abort();
             object dataOut;
             string error;
-            Assert.Equal(0, this.server.ProgramLogin(new object[] { "ana", "secreta" }, out dataOut, out error));
+            Assert.Equal(1, this.server.ProgramLogin(new object[] { "ana", "secreta" }, out dataOut, out error));
             Assert.NotEmpty(error);
             this.server.Dispose();
         }

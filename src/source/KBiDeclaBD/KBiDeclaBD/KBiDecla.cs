@@ -227,12 +227,12 @@ namespace KBiDeclaBD {
             catch (System.ServiceModel.CommunicationException ex) {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException ex) {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex) {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
