@@ -2,14 +2,14 @@ namespace KactusDiscovery {
     
     
     // Opens the channel to a service T of the Kactus application server:
-    // net.tcp://<valueA>:<valueB>/<T's name without its leading I>.
+    // net.tcp://<host>:<port>/<T's name without its leading I>.
     public class ServiceWrapper<T> {
         private T channel;
 
-        public ServiceWrapper(string valueA, string valueB) {
+        public ServiceWrapper(string host, string port) {
             string name = typeof(T).Name.StartsWith("I") ? typeof(T).Name.Substring(1) : typeof(T).Name;
             System.ServiceModel.NetTcpBinding binding = new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.Transport);
-            System.ServiceModel.EndpointAddress address = new System.ServiceModel.EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + name);
+            System.ServiceModel.EndpointAddress address = new System.ServiceModel.EndpointAddress("net.tcp://" + host + ":" + port + "/" + name);
             System.ServiceModel.ChannelFactory<T> factory = new System.ServiceModel.ChannelFactory<T>(binding, address);
             KnownTypesOperationBehavior.Apply(factory.Endpoint.Contract);
             this.channel = factory.CreateChannel();

@@ -6,7 +6,7 @@ namespace KBiDeclaBD {
     [System.Runtime.InteropServices.GuidAttribute("0AA0D04C-0F90-4C6E-8F9F-480E3C08EC4A")]
     public interface IKBiDecla
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         

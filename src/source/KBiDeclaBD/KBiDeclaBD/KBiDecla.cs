@@ -15,12 +15,12 @@ namespace KBiDeclaBD {
 
         private string g_Txterror;
 
-        private string g_valueA;
+        private string g_host;
 
-        private string g_valueB;
+        private string g_port;
 
         private void InicializaServer() {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             if ((this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)) {
                 throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
             }
@@ -205,10 +205,10 @@ namespace KBiDeclaBD {
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB) {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            KactusDiscovery.ServiceWrapper<KBiDeclaBD.ServiceReference.IKBiDeclaWCF> ServiceWrapper = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBiDeclaWCF>(valueA, valueB);
+        public void Set_Appserver(string host, string port) {
+            this.g_host = host;
+            this.g_port = port;
+            KactusDiscovery.ServiceWrapper<KBiDeclaBD.ServiceReference.IKBiDeclaWCF> ServiceWrapper = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBiDeclaWCF>(host, port);
             this.com = ServiceWrapper.Channel;
         }
 
