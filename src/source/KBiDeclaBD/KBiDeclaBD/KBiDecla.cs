@@ -208,8 +208,7 @@ namespace KBiDeclaBD {
         public void Set_Appserver(string host, string port) {
             this.g_host = host;
             this.g_port = port;
-            KactusDiscovery.ServiceWrapper<KBiDeclaBD.ServiceReference.IKBiDeclaWCF> ServiceWrapper = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBiDeclaWCF>(host, port);
-            this.com = ServiceWrapper.Channel;
+            this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBiDeclaWCF>(host, port).Channel;
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError) {
@@ -329,8 +328,7 @@ namespace KBiDeclaBD {
         public int GenerarRMT(object pDataIN) {
             try {
                 object[] lData = ((object[])(pDataIN));
-                int valor = this.com.GenerarRMT(lData);
-                return valor;
+                return this.com.GenerarRMT(lData);
             }
             catch (System.ServiceModel.FaultException ex) {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
@@ -406,7 +404,7 @@ namespace KBiDeclaBD {
                     ((System.ServiceModel.IClientChannel)(this.com)).Abort();
                 }
                 else {
-                    ((System.ServiceModel.ICommunicationObject)(((System.ServiceModel.IClientChannel)(this.com)))).Close();
+                    ((System.ServiceModel.IClientChannel)(this.com)).Close();
                 }
             }
         }
